@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Trash : MonoBehaviour {
+	public void explode()
+	{
+		Destroy(gameObject);
+	}
+}

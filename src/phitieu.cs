@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class phitieu : MonoBehaviour {
+	public void explode()
+	{
+		Destroy(gameObject);
+	}
+}
