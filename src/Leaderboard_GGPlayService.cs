@@ -17,6 +17,7 @@ public class LeaderBoard_GGPlayService : MonoBehaviour
         SA_Singleton<GooglePlayConnection>.instance.addEventListener("player_connected", OnPlayerConnected);
         SA_Singleton<GooglePlayConnection>.instance.addEventListener("player_disconnected", OnPlayerDisconnected);
         GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
+        GooglePlayManager.ActionAvailableDeviceAccountsLoaded += ActionAvailableDeviceAccountsLoaded;
         SA_Singleton<GooglePlayManager>.instance.addEventListener("score_submited", OnScoreSubmited);
         SA_Singleton<GooglePlayManager>.instance.addEventListener("score_request_received", OnScoreUpdated);
        
@@ -35,6 +36,8 @@ public class LeaderBoard_GGPlayService : MonoBehaviour
     void	OnDestroy()
     {
         Debug.Log("destroy");
+        GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+        GooglePlayManager.ActionAvailableDeviceAccountsLoaded -= ActionAvailableDeviceAccountsLoaded;
     }
     public static void loadLeaderBoards()
     {
@@ -91,6 +94,7 @@ public class LeaderBoard_GGPlayService : MonoBehaviour
         else
         {
             Debug.Log("Cnnection failed with code: " + result.code.ToString());
+            SA_Singleton<GooglePlayManager>.instance.RetrieveDeviceGoogleAccounts();
 
         }
     }
