@@ -658,6 +658,7 @@ public class Shop : MonoBehaviour
                 ES2.Save<int>(ES2.Load<int>("total_coin") + 18000, "total_coin");
                 break;
         }
+        update_txttotalcoin();
     }
 
     static void OnProcessingConsumeProduct(GooglePurchaseTemplate purchase) {
