@@ -37,7 +37,10 @@ public static class Program
 		{
 			case "wait":
 				if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+				{
+					Console.WriteLine("wait needs seconds");
 					break;
+				}
 				for (int i = 0; i < Math.Round(seconds / Step) && !Engine.quit; i++)
 					Engine.Frame(Step);
 				return;
