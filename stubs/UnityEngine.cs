@@ -436,16 +436,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<MonoBehaviour, IEnumerator> r in routines.ToList())
 				Safe(() => { if (!r.Value.MoveNext()) routines.Remove(r); });
 			keys.Clear();
-			foreach (GameObject o in dying.Distinct().Where(o => o.inScene).ToList())
-			{
-				if (o.activeInHierarchy)
-					Send(o, "OnDisable");
-				Send(o, "OnDestroy");
-				o.inScene = false;
-				objects.Remove(o);
-				invokes.RemoveAll(i => i.behaviour.gameObject == o);
-				routines.RemoveAll(r => r.Key.gameObject == o);
-			}
+			Remove(dying.Distinct().Where(o => o.inScene).ToList());
 			dying.Clear();
 			if (next != null && nextFrames-- == 0)
 				Load();
@@ -455,17 +446,7 @@ namespace UnityEngine
 		{
 			string name = next;
 			next = null;
-			List<GameObject> old = objects.ToList();
-			foreach (GameObject o in old.Where(o => o.activeInHierarchy))
-				Send(o, "OnDisable");
-			foreach (GameObject o in old)
-			{
-				Send(o, "OnDestroy");
-				o.inScene = false;
-			}
-			objects.Clear();
-			invokes.Clear();
-			routines.Clear();
+			Remove(objects.ToList());
 			_building = true;
 			scenes[name]();
 			_building = false;
@@ -474,6 +455,21 @@ namespace UnityEngine
 			if (operation != null)
 				operation.isDone = true;
 			Debug.Log("scene " + name + " loaded");
+		}
+
+		// Disables, then destroys the objects, with their Invoke calls and coroutines.
+		static void Remove(List<GameObject> gone)
+		{
+			foreach (GameObject o in gone.Where(o => o.activeInHierarchy))
+				Send(o, "OnDisable");
+			foreach (GameObject o in gone)
+			{
+				Send(o, "OnDestroy");
+				o.inScene = false;
+				objects.Remove(o);
+			}
+			invokes.RemoveAll(i => !i.behaviour.gameObject.inScene);
+			routines.RemoveAll(r => !r.Key.gameObject.inScene);
 		}
 
 		static List<MonoBehaviour> Live()
