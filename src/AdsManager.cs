@@ -39,6 +39,10 @@ public class AdsManager : MonoBehaviour {
 		if (banner1 != null) {
 			remove_banner ();
 		}
+		AndroidAdMobController.instance.removeEventListener ("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+		AndroidAdMobController.instance.removeEventListener("on_interstitial_ad_opened", OnInterstisialsOpen);
+		AndroidAdMobController.instance.removeEventListener("on_interstitial_ad_closed", OnInterstisialsClose);
+		AndroidAdMobController.instance.removeEventListener("on_banner_ad_loaded", OnBannerLoaded);
 	}
 			
 	public void create_banner_top_center()
@@ -79,7 +83,7 @@ public class AdsManager : MonoBehaviour {
 
 	public void remove_banner()
 	{
-		if((!ES2.Exists("remove_ads")) || ((ES2.Exists("remove_ads") && ES2.Load<int>("remove_ads") == 0)))
+		if(banner1 != null && ((!ES2.Exists("remove_ads")) || ((ES2.Exists("remove_ads") && ES2.Load<int>("remove_ads") == 0))))
 		{
 			AndroidAdMobController.instance.DestroyBanner (banner1.id);
 			banner1 = null;

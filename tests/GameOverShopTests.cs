@@ -156,7 +156,9 @@ public class GameOverShopTests : Session
 		GoogleMobileAdBanner banner = One<AdsManager>().banner1;
 		Assert.True(banner.IsOnScreen && banner.anchor == TextAnchor.LowerCenter);
 		Play("click tk2dhome", "wait 0.1");
-		Assert.Contains("ads: banner " + banner.id + " removed", Printed());
+		string printed = Printed();
+		Assert.Contains("ads: banner " + banner.id + " removed", printed);
+		Assert.DoesNotContain("NullReferenceException", printed);
 
 		ES2.Save<int>(1, "remove_ads");
 		Restart();

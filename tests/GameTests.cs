@@ -170,5 +170,6 @@ public class GameTests : Session
 		Play("click tk2dpause", "wait 1", "click tk2dhome", "wait 0.1");
 		Assert.NotNull(One<MenuController>());
 		Assert.Equal(1, Time.timeScale);
+		Assert.DoesNotContain("NullReferenceException", Printed());
 	}
 }
