@@ -35,8 +35,8 @@ public class MenuController : MonoBehaviour {
 						music_mn_bg.mute = true;
 				} else {
 						music_mn_bg.mute = false;
-						music_mn_bg.Play ();
 				}
+		music_mn_bg.Play ();
 
 	}
     #region IEnumerator
@@ -89,7 +89,7 @@ public class MenuController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Escape, the Android back key, opens the quit dialog after half a second.
-		if (Input.GetKeyDown (KeyCode.Escape)) {
+		if (Input.GetKeyDown (KeyCode.Escape) && !IsInvoking ("exitGame")) {
             Invoke("exitGame", 0.5f);
 		}
 

@@ -143,6 +143,11 @@ namespace UnityEngine
 			Engine.invokes.Add(new Engine.Invoked { behaviour = this, method = methodName, at = Time.time + time, repeat = repeatRate });
 		}
 
+		public bool IsInvoking(string methodName)
+		{
+			return Engine.invokes.Any(i => i.behaviour == this && i.method == methodName);
+		}
+
 		public void StartCoroutine(IEnumerator routine)
 		{
 			if (routine.MoveNext())

@@ -33,6 +33,12 @@ public class MenuTests : Session
 		Assert.Equal(1, PlayerPrefs.GetInt("music"));
 		Assert.False(Showing("soundoff") || Showing("musicoff"));
 		Assert.False(One<AudioSource>().mute);
+
+		Play("click music");
+		Restart();
+		Play("click music");
+		AudioSource music = One<AudioSource>();
+		Assert.True(music.isPlaying && !music.mute);
 	}
 
 	[Fact]
