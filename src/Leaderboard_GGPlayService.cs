@@ -38,6 +38,10 @@ public class LeaderBoard_GGPlayService : MonoBehaviour
         Debug.Log("destroy");
         GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
         GooglePlayManager.ActionAvailableDeviceAccountsLoaded -= ActionAvailableDeviceAccountsLoaded;
+        SA_Singleton<GooglePlayConnection>.instance.removeEventListener("player_connected", OnPlayerConnected);
+        SA_Singleton<GooglePlayConnection>.instance.removeEventListener("player_disconnected", OnPlayerDisconnected);
+        SA_Singleton<GooglePlayManager>.instance.removeEventListener("score_submited", OnScoreSubmited);
+        SA_Singleton<GooglePlayManager>.instance.removeEventListener("score_request_received", OnScoreUpdated);
     }
     public static void loadLeaderBoards()
     {
