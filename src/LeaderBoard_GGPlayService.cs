@@ -105,7 +105,6 @@ public class LeaderBoard_GGPlayService : MonoBehaviour
 
     void OnScoreSubmited(CEvent e)
     {
-        GooglePlayResult response = e.data as GooglePlayResult;
         Debug.Log("submit score success!");
     }
 
@@ -125,10 +124,10 @@ public class LeaderBoard_GGPlayService : MonoBehaviour
 
         // This lists the device's Google accounts and offers to sign in with the first one.
         AndroidDialog dialog = AndroidDialog.Create("Accounts Loaded", info, "Sign With Fitst one", "Do Nothing");
-        dialog.OnComplete += SighDialogComplete;
+        dialog.OnComplete += SignDialogComplete;
     }
 
-    void SighDialogComplete(AndroidDialogResult res)
+    void SignDialogComplete(AndroidDialogResult res)
     {
         if (res == AndroidDialogResult.YES)
         {
