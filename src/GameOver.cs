@@ -6,7 +6,7 @@ using System.Collections;
 /// best score, and may show an interstitial or a rating prompt.
 /// </summary>
 public class GameOver : MonoBehaviour {
-	#region variable_static
+	#region variables
 	public AdsManager			ads;
 	public tk2dClippedSprite	clipgameover;
 	public GameObject			ui;
@@ -46,7 +46,7 @@ public class GameOver : MonoBehaviour {
 	{
 	}
 
-	#region IEnumerator
+	#region Start
 	void Start()
 	{
 		if (!ES2.Exists ("total_coin"))

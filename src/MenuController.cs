@@ -6,7 +6,7 @@ using System.Collections;
 /// banner, and handles the quit dialog.
 /// </summary>
 public class MenuController : MonoBehaviour {
-    #region variable_static
+    #region variables
     public AdsManager		ads;
 	public tk2dUIItem		play;
 	public tk2dUIItem		rate;
@@ -39,7 +39,7 @@ public class MenuController : MonoBehaviour {
 		music_mn_bg.Play ();
 
 	}
-    #region IEnumerator
+    #region Start
     void Start () {
         cup.gameObject.SetActive(true);
         // The counter rises on each menu Start while that package is absent. The promo shows on
@@ -183,7 +183,7 @@ public class MenuController : MonoBehaviour {
         LeaderBoard_GGPlayService.loadLeaderBoards();
     }
     #endregion
-    #region Corountine
+    #region Coroutine
     IEnumerator loadAsync(string levelName)
 	{
 		AsyncOperation operation = Application.LoadLevelAsync (levelName);
