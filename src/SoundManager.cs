@@ -119,8 +119,8 @@ public class SoundManager : MonoBehaviour {
 	/// All clips route through the 2D Toolkit UI audio manager singleton rather than a local
 	/// AudioSource.
 	/// </summary>
-	void PlaySound(AudioClip source)
+	void PlaySound(AudioClip clip)
 	{
-		tk2dUIAudioManager.Instance.Play(source);
+		tk2dUIAudioManager.Instance.Play(clip);
 	}
 }
