@@ -11,7 +11,7 @@ public class GameOverShopTests : Session
 	}
 
 	[Fact]
-	public void J16_game_over_counts_up_the_run_saves_coins_once_and_submits_the_best()
+	public void game_over_counts_up_the_run_saves_coins_once_and_submits_the_best()
 	{
 		Play("answer yes", "click play", "wait 12", "hit enemy", "hit enemy", "touch tieu", "wait 1.5");
 		int score = One<Stickman>().iScore;
@@ -64,7 +64,7 @@ public class GameOverShopTests : Session
 	}
 
 	[Fact]
-	public void J17_upgrades_fill_the_next_dot_take_the_price_and_show_again_later()
+	public void upgrades_fill_the_next_dot_take_the_price_and_show_again_later()
 	{
 		ES2.Save<int>(2000, "total_coin");
 		PlayAndDie();
@@ -99,7 +99,7 @@ public class GameOverShopTests : Session
 	}
 
 	[Fact]
-	public void J18_store_items_go_through_billing_and_only_a_paid_answer_grants()
+	public void store_items_go_through_billing_and_only_a_paid_answer_grants()
 	{
 		PlayAndDie();
 		OpenShop();
@@ -122,7 +122,7 @@ public class GameOverShopTests : Session
 	}
 
 	[Fact]
-	public void J19_more_games_open_their_pages_give_a_bonus_once_and_tabs_switch()
+	public void more_games_open_their_pages_give_a_bonus_once_and_tabs_switch()
 	{
 		PlayAndDie();
 		OpenShop();
@@ -148,7 +148,7 @@ public class GameOverShopTests : Session
 	}
 
 	[Fact]
-	public void J20_banners_and_interstitials_until_remove_ads_is_bought()
+	public void banners_and_interstitials_until_remove_ads_is_bought()
 	{
 		Play("click play", "wait 0.1");
 		Assert.Contains("ads: interstitial loaded", Printed());
@@ -168,7 +168,7 @@ public class GameOverShopTests : Session
 	}
 
 	[Fact]
-	public void J21_coins_best_bonuses_and_settings_outlive_a_restart()
+	public void coins_best_bonuses_and_settings_outlive_a_restart()
 	{
 		Play("click sound", "click music");
 		PlayAndDie(1.2f);

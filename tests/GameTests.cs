@@ -13,7 +13,7 @@ public class GameTests : Session
 	}
 
 	[Fact]
-	public void J9_spawner_places_enemies_on_their_lanes_and_props_every_10_s_until_death()
+	public void spawner_places_enemies_on_their_lanes_and_props_every_10_s_until_death()
 	{
 		Play("click play", "wait 0.1");
 		GameObject car = Spawned("car").Single(), den = Spawned("den").Single(), trash = Spawned("trash").Single();
@@ -39,7 +39,7 @@ public class GameTests : Session
 	}
 
 	[Fact]
-	public void J10_skill_kills_enemies_explodes_trash_and_darts_and_ignores_parallax()
+	public void skill_kills_enemies_explodes_trash_and_darts_and_ignores_parallax()
 	{
 		Play("click play", "wait 6.2");
 		Printed();
@@ -70,7 +70,7 @@ public class GameTests : Session
 	}
 
 	[Fact]
-	public void J11_sound_handlers_play_their_clips_only_while_sound_is_on()
+	public void sound_handlers_play_their_clips_only_while_sound_is_on()
 	{
 		Play("click play", "wait 0.1");
 		string[] handlers = { "chem", "hurt", "jump", "dead", "die1", "die2", "die3", "hit1", "hit2", "skil1", "skil2", "skil3", "skil_off", "gameover" };
@@ -86,7 +86,7 @@ public class GameTests : Session
 	}
 
 	[Fact]
-	public void J12_blood_splash_shows_in_a_corner_quarter_and_fades_out_after_half_a_second()
+	public void blood_splash_shows_in_a_corner_quarter_and_fades_out_after_half_a_second()
 	{
 		Play("click play", "wait 3.2", "hit enemy");
 		GameObject mau = GameObject.Find("mau");
@@ -103,7 +103,7 @@ public class GameTests : Session
 	}
 
 	[Fact]
-	public void J13_particles_draw_on_the_player_layer_at_order_5()
+	public void particles_draw_on_the_player_layer_at_order_5()
 	{
 		Play("click play", "wait 0.1");
 		Renderer renderer = One<Renderer>();
@@ -111,7 +111,7 @@ public class GameTests : Session
 	}
 
 	[Fact]
-	public void J14_score_rises_while_alive_and_a_touch_ends_the_run_once()
+	public void score_rises_while_alive_and_a_touch_ends_the_run_once()
 	{
 		Play("click play", "wait 2");
 		Stickman stickman = One<Stickman>();
@@ -129,7 +129,7 @@ public class GameTests : Session
 	}
 
 	[Fact]
-	public void J15_pause_stops_time_and_slides_in_resume_slides_out_then_restarts_time()
+	public void pause_stops_time_and_slides_in_resume_slides_out_then_restarts_time()
 	{
 		Play("click play", "wait 1", "click tk2dpause", "wait 0.4");
 		Assert.Equal(0, Time.timeScale);

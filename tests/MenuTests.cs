@@ -4,7 +4,7 @@ using Xunit;
 public class MenuTests : Session
 {
 	[Fact]
-	public void J1_first_launch_sets_prefs_plays_music_shows_best_and_top_banner()
+	public void first_launch_sets_prefs_plays_music_shows_best_and_top_banner()
 	{
 		Assert.Equal(1, PlayerPrefs.GetInt("sound"));
 		Assert.Equal(1, PlayerPrefs.GetInt("music"));
@@ -21,7 +21,7 @@ public class MenuTests : Session
 	}
 
 	[Fact]
-	public void J2_sound_and_music_buttons_toggle_pref_icon_and_mute()
+	public void sound_and_music_buttons_toggle_pref_icon_and_mute()
 	{
 		Play("click sound", "click music");
 		Assert.Equal(0, PlayerPrefs.GetInt("sound"));
@@ -52,7 +52,7 @@ public class MenuTests : Session
 	}
 
 	[Fact]
-	public void J3_play_loads_GamePlay_in_a_later_frame()
+	public void play_loads_GamePlay_in_a_later_frame()
 	{
 		Play("click play");
 		Assert.NotNull(One<MenuController>());
@@ -62,7 +62,7 @@ public class MenuTests : Session
 	}
 
 	[Fact]
-	public void J4_rate_opens_the_rating_page()
+	public void rate_opens_the_rating_page()
 	{
 		Printed();
 		Play("click rate");
@@ -70,7 +70,7 @@ public class MenuTests : Session
 	}
 
 	[Fact]
-	public void J5_cup_connects_when_signed_out_then_shows_the_board_once_signed_in()
+	public void cup_connects_when_signed_out_then_shows_the_board_once_signed_in()
 	{
 		Play("answer no");
 		Printed();
@@ -83,7 +83,7 @@ public class MenuTests : Session
 	}
 
 	[Fact]
-	public void J6_back_key_asks_to_quit_after_half_a_second()
+	public void back_key_asks_to_quit_after_half_a_second()
 	{
 		Play("answer yes");
 		Printed();
@@ -99,7 +99,7 @@ public class MenuTests : Session
 	}
 
 	[Fact]
-	public void J7_promo_shows_on_every_second_menu_start_while_not_installed()
+	public void promo_shows_on_every_second_menu_start_while_not_installed()
 	{
 		Assert.True(Showing("custome_Ads"));
 		Play("click play", "wait 0.1", "click tk2dpause", "wait 1", "click tk2dhome", "wait 0.1");
@@ -115,7 +115,7 @@ public class MenuTests : Session
 	}
 
 	[Fact]
-	public void J8_failed_sign_in_lists_the_accounts_and_yes_signs_in_with_the_first()
+	public void failed_sign_in_lists_the_accounts_and_yes_signs_in_with_the_first()
 	{
 		string printed = Printed();
 		Assert.Contains("Cnnection failed with code: SIGN_IN_REQUIRED", printed);
